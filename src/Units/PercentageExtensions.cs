@@ -1,0 +1,8 @@
+namespace Shared.Units
+{
+    public static class PercentageExtensions
+    {
+        public static Percentage Percent(this int value)
+            => new Percentage(value);
+    }
+}
