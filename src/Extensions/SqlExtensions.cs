@@ -1,11 +1,6 @@
 using Newtonsoft.Json;
-using Shared.Configuration;
 using Shared.Sql;
 using Shared.Sql.Connection;
-using Shared.Sql.Procedures;
-using Shared.Sql.Procedures.Params.Attributes;
-using Shared.Sql.Procedures.Results;
-using Shared.Sql.Procedures.Results.Attributes;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -472,7 +467,7 @@ namespace Shared.Extensions
             }
         }
 
-        public static string GetColumnsSelectionStatement(string tableName, string schemaName = null)
+        public static string GetColumnsSelectionStatement(this string tableName, string schemaName = null)
         {
             string strSchema = (schemaName != null ? "AND TABLE_SCHEMA = '" + DoubleSingleQuotes(schemaName) + "'" : "");
             return "SELECT COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE "
@@ -707,7 +702,7 @@ namespace Shared.Extensions
         /// </summary>
         /// <param name="identifier"></param>
         /// <returns></returns>
-        public static string QuoteIdentifier(string identifier)
+        public static string QuoteIdentifier(this string identifier)
         {
             using (var commandBuilder = new SqlCommandBuilder())
             {
@@ -1176,6 +1171,15 @@ namespace Shared.Extensions
                 CancellationToken.None,
                 TimeSpan.FromMilliseconds(300),
                 null);
+        }
+
+        private static void DatabaseDetach(this IWrappedSqlConnection sqlConnection, string database)
+        {
+            sqlConnection.ExecuteSqlCommand(
+                "exec sp_detach_db @dbname = @database",
+                CancellationToken.None,
+                TimeSpan.FromMilliseconds(300),
+                new SqlParameter("@database", database));
         }
 
         #endregion

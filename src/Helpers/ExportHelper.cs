@@ -9,7 +9,6 @@ using System;
 using System.IO;
 using Newtonsoft.Json;
 using System.IO.Compression;
-using Ionic.Zip;
 using Shared.Extensions;
 using Shared.CQS;
 using Shared.Models;

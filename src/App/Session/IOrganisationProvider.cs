@@ -1,0 +1,9 @@
+using Shared.Models;
+
+namespace Shared.App.Session
+{
+    public interface IOrganisationProvider
+    {
+        IOrganisation Organisation { get; }
+    }
+}

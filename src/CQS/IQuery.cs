@@ -1,0 +1,6 @@
+namespace Shared.CQS
+{
+    public interface IQuery<TResult>
+    {
+    }
+}

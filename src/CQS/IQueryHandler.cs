@@ -1,0 +1,7 @@
+namespace Shared.CQS
+{
+    public interface IQueryHandler<TQuery, TResult>
+    {
+        TResult Handle(TQuery query);
+    }
+}

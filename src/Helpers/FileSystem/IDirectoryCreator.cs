@@ -1,0 +1,7 @@
+namespace Shared.Helpers.FileSystem
+{
+    public interface IDirectoryCreator
+    {
+        void Create(string path);
+    }
+}

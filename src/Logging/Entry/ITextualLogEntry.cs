@@ -1,0 +1,6 @@
+namespace Shared.Logging.Entry
+{
+    public interface ITextualLogEntry
+    {
+    }
+}

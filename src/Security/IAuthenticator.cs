@@ -1,0 +1,9 @@
+namespace Shared.Security
+{
+    public interface IAuthenticator
+    {
+        IHashProvider HashProvider { get; }
+
+        bool Authenticate(IPasswordDetails toAuthenticate, string password);
+    }
+}

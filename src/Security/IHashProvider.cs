@@ -1,0 +1,7 @@
+namespace Shared.Security
+{
+    public interface IHashProvider
+    {
+        string SaltedHash(string value, string salt);
+    }
+}

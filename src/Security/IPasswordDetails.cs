@@ -1,0 +1,8 @@
+namespace Shared.Security
+{
+    public interface IPasswordDetails
+    {
+        string Salt { get; }
+        string HashedPassword { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Shared.Security
+{
+    public interface ISaltProvider
+    {
+        bool ShouldStoreSalt { get; }
+        string GetSalt();
+    }
+}

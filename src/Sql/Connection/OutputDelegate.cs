@@ -1,0 +1,4 @@
+namespace Shared.Sql.Connection
+{
+    public delegate void OutputDelegate(string message);
+}

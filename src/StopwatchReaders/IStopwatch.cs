@@ -1,0 +1,9 @@
+using System;
+
+namespace Shared.StopwatchReaders
+{
+    public interface IStopwatch
+    {
+        TimeSpan Elapsed { get; }
+    }
+}

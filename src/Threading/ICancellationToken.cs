@@ -1,0 +1,7 @@
+namespace Shared.Threading
+{
+    public interface ICancellationToken
+    {
+        void ThrowIfCancellationRequested();
+    }
+}

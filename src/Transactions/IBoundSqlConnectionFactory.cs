@@ -1,0 +1,9 @@
+using Shared.Sql.Connection;
+
+namespace Shared.Transactions
+{
+    public interface IBoundSqlConnectionFactory
+    {
+        IWrappedDBConnection CreateSqlConnection();
+    }
+}

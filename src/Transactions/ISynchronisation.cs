@@ -1,0 +1,11 @@
+using System;
+
+namespace Shared.Transactions
+{
+    public interface ISynchronisation : IDisposable
+    {
+        void Begin();
+        void Commit();
+        void Complete();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Shared.Units
+{
+    public interface IMaxSize
+    {
+    }
+}

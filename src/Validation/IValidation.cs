@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Shared.Validation
+{
+    public interface IValidation
+    {
+        IEnumerable<Message> ValidateAndReturnMessages();
+    }
+}
