@@ -66,7 +66,7 @@ namespace Shared.Sql.Connection
         public bool Boolean(string sql, params DbParameter[] parameters) => Boolean(sql, null, parameters);
 
         public bool Boolean(string sql, TimeSpan? timeout, params DbParameter[] parameters)
-            => Convert.ToBoolean(Execute(sql, timeout, CancellationToken.None, parameters, command => command.ExecuteScalar()));
+            => ToBoolean(Execute(sql, timeout, CancellationToken.None, parameters, command => command.ExecuteScalar()));
 
         public int Integer(string sql, params DbParameter[] parameters)
             => Convert.ToInt32(Execute(sql, null, CancellationToken.None, parameters, command => command.ExecuteScalar()));
@@ -169,6 +169,10 @@ namespace Shared.Sql.Connection
             AmbientTransaction = null;
             WrappedConnection.Dispose();
         }
+
+        // ODBC drivers may hand a boolean over as the character '1' or '0'.
+        private static bool ToBoolean(object value)
+            => value is string text && (text == "1" || text == "0") ? text == "1" : Convert.ToBoolean(value);
 
         private string QuoteIdentifier(string identifier)
         {
