@@ -133,6 +133,7 @@ namespace Shared.Sql.Connection
 
         public void DatabaseDrop(string databaseName, bool closeExistingConnections)
         {
+            Open();
             if (string.Equals(GetCurrentDatabase(), databaseName, StringComparison.OrdinalIgnoreCase))
             {
                 WrappedConnection.ChangeDatabase("master");
