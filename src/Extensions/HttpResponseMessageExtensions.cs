@@ -21,6 +21,6 @@ namespace Shared.Extensions
         }
 
         private static string CreateExceptionMessage(HttpStatusCode statusCode, string content)
-            => $"{statusCode}{(content == null ? string.Empty : "\n" + content)}";
+            => $"{statusCode}{(string.IsNullOrEmpty(content) ? string.Empty : "\n" + content)}";
     }
 }
