@@ -48,6 +48,7 @@ namespace Shared.Extensions
             bool SourceNativelyImplicitlyCastsToTarget(PropertyInfo sourceProperty, PropertyInfo targetProperty) => s_implicitCasts.ContainsKey(sourceProperty.PropertyType) && s_implicitCasts[sourceProperty.PropertyType].Contains(targetProperty.PropertyType);
 
             bool TargetIsAssignableFromSource(PropertyInfo sourceProperty, PropertyInfo targetProperty) => targetProperty.PropertyType.IsAssignableFrom(sourceProperty.PropertyType);
+            object Widened(object value, Type type) => Convert.ChangeType(value is char c ? (int)c : value, type);
 
             var sourceProperties = source.GetType().GetProperties();
 
@@ -71,7 +72,7 @@ namespace Shared.Extensions
                             if (sourceProperty.PropertyType == targetProperty.PropertyType
                                 || SourceNativelyImplicitlyCastsToTarget(sourceProperty, targetProperty)
                                 || TargetIsAssignableFromSource(sourceProperty, targetProperty))
-                                targetProperty.SetValue(target, sourceProperty.GetValue(source, null), null);
+                                targetProperty.SetValue(target, SourceNativelyImplicitlyCastsToTarget(sourceProperty, targetProperty) ? Widened(sourceProperty.GetValue(source, null), targetProperty.PropertyType) : sourceProperty.GetValue(source, null), null);
                     }
                 }
             }
