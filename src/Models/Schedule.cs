@@ -76,7 +76,7 @@ namespace Shared.Models
 			var validationContext = new ValidationContext(this);
 			var validationResults = new List<ValidationResult>();
 
-			var isValid = Validator.TryValidateObject(this, validationContext, validationResults);
+			var isValid = Validator.TryValidateObject(this, validationContext, validationResults, true);
 			var validationMessages = new List<Message>();
 			if (!isValid)
 			{
