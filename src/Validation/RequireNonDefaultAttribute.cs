@@ -23,7 +23,7 @@ namespace Shared.Validation
         {
             if (value == null)
             {
-                return false;
+                return true;
             }
 
             var type = value.GetType();
