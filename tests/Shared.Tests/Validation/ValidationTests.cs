@@ -67,10 +67,10 @@ namespace Shared.Tests.Validation
         }
 
         [Fact]
-        public void RequireNonDefaultRejectsDefaultAndNull()
+        public void RequireNonDefaultRejectsDefaultAndLeavesNullToRequired()
         {
             Assert.Equal("Amount : SET", Texts(new Payment { Amount = 0 }));
-            Assert.False(new RequireNonDefaultAttribute().IsValid(null));
+            Assert.True(new RequireNonDefaultAttribute().IsValid(null));
         }
 
         [Theory]
