@@ -49,15 +49,17 @@ namespace Shared.Models
 
 		/// <summary>
 		/// Follows Trigger links through others; if this schedule is ID 1 with Trigger 2, and
-		/// schedule 2 has Trigger 1, the second step reaches 1 and returns true. It returns false
-		/// when a trigger is null or names an ID not in others.
+		/// schedule 2 has Trigger 1, the second step reaches 1 and returns true. It also returns true
+		/// when the walk comes back to an ID it has passed, and false when a trigger is null or names
+		/// an ID not in others.
 		/// </summary>
 		public bool DoesTriggerInfiniteLoop(int thisId, List<(int Id, Schedule Schedule)> others)
 		{
 			var schedule = this;
+			var passed = new HashSet<int> { thisId };
 			while (schedule != null && schedule.Trigger != null)
 			{
-				if (schedule.Trigger == thisId)
+				if (!passed.Add(schedule.Trigger.Value))
 				{
 					return true;
 				}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Shared.Models;
 using Xunit;
 
@@ -50,6 +51,14 @@ namespace Shared.Tests.Models
             Assert.True(new Schedule { Trigger = 2 }.DoesTriggerInfiniteLoop(1, others));
             Assert.False(new Schedule { Trigger = 4 }.DoesTriggerInfiniteLoop(1, others));
             Assert.False(new Schedule { Trigger = 5 }.DoesTriggerInfiniteLoop(1, others));
+        }
+
+        [Fact(Timeout = 5000)]
+        public async Task ATriggerChainThatLoopsWithoutComingBackIsALoopToo()
+        {
+            var others = new List<(int Id, Schedule Schedule)> { (2, new Schedule { Trigger = 3 }), (3, new Schedule { Trigger = 2 }) };
+
+            Assert.True(await Task.Run(() => new Schedule { Trigger = 2 }.DoesTriggerInfiniteLoop(1, others)));
         }
     }
 }
