@@ -225,8 +225,8 @@ namespace Shared.Extensions
         /// <summary>
         /// The value is treated as UTC only when a time zone is given: ConvertTimeFromUtc shifts it
         /// to that zone's local time and throws if its Kind is Local. With no culture, the current
-        /// thread culture's short date is used; otherwise the given culture's short date pattern is
-        /// used.
+        /// thread culture's short date is used; otherwise the given culture formats it with its short
+        /// date pattern.
         /// </summary>
         public static string ToDorlavexDateString(
             this DateTime dateTime,
@@ -239,13 +239,13 @@ namespace Shared.Extensions
             if (culture == null)
                 return dateTime.ToShortDateString();
             
-            return dateTime.ToString(culture.DateTimeFormat.ShortDatePattern);
+            return dateTime.ToString(culture.DateTimeFormat.ShortDatePattern, culture);
         }
 
         /// <summary>
         /// Time zone handling matches the date-only form. With no culture, the default ToString
-        /// gives the current culture's general date and time; otherwise the culture's full pattern
-        /// is used, which includes the day name, long date and long time.
+        /// gives the current culture's general date and time; otherwise the culture formats it with
+        /// its full pattern, which includes the day name, long date and long time.
         /// </summary>
         public static string ToDorlavexDateTimeString(
             this DateTime dateTime,
@@ -258,7 +258,7 @@ namespace Shared.Extensions
             if (culture == null)
                 return dateTime.ToString();
 
-            return dateTime.ToString(culture.DateTimeFormat.FullDateTimePattern);
+            return dateTime.ToString(culture.DateTimeFormat.FullDateTimePattern, culture);
         }
 
         /// <summary>

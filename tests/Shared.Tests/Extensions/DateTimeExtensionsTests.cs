@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using Shared.Extensions;
+using Xunit;
+
+namespace Shared.Tests.Extensions
+{
+    public class DateTimeExtensionsTests
+    {
+        [Fact]
+        public void AGivenCultureFormatsTheValueWhateverTheThreadsCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                var day = new DateTime(2024, 1, 16, 9, 5, 0);
+
+                Assert.Equal("16/01/2024", day.ToDorlavexDateString(culture: CultureInfo.GetCultureInfo("en-GB")));
+                Assert.StartsWith("mardi 16 janvier 2024", day.ToDorlavexDateTimeString(culture: CultureInfo.GetCultureInfo("fr-FR")));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+    }
+}
