@@ -237,7 +237,7 @@ namespace Shared.Extensions
 
         public static string ReplaceInsensitive(this String str, string oldValue, string newValue)
         {
-            return Regex.Replace(str, oldValue, newValue, RegexOptions.IgnoreCase);
+            return str.Replace(oldValue, newValue, StringComparison.OrdinalIgnoreCase);
         }
 
         public static Dictionary<string, string> Reverse(this Dictionary<string, string> dictionary)

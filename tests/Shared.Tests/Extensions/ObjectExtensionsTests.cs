@@ -136,7 +136,7 @@ namespace Shared.Tests.Extensions
             Assert.Equal((true, false, false), ("a".EqualsOneOf("b", "a"), " ".EqualsOneOf(" "), "a".EqualsOneOf(" ", "b")));
             Assert.Equal((true, false, false), ("a".EqualsOneOf(OrdinalIgnoreCase, " ", "A"), " ".EqualsOneOf(Ordinal, " "), "a".EqualsOneOf(Ordinal, "A")));
             Assert.Equal((true, false), (2.EqualsOneOf(1, 2), 3.EqualsOneOf(new List<int> { 1, 2 })));
-            Assert.Equal("x-x", "aB-b".ReplaceInsensitive("a?b", "x"));
+            Assert.Equal("Total [gross]", "Total (net)".ReplaceInsensitive("(NET)", "[gross]"));
             Assert.Equal(new List<string> { "a", "b" }, "a::b::".Split("::", StringSplitOptions.RemoveEmptyEntries));
             Assert.Equal((true, false), ("abc".StartsWithAny(new[] { "x", "ab" }), "abc".StartsWithAny(new[] { "b" })));
             Assert.Equal((0d, 2d), (((string)null).ToDouble(), "2".ToDouble()));
