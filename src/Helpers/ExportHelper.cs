@@ -50,10 +50,10 @@ namespace Shared.Helpers
 							foreach (DataColumn column in dataTable.Columns)
 							{
 								object value = row[column];
-								// Applies only when a format is given and the type passes the
-								// numeric but not the integral check; with "0.00" a double 3.14159
+								// Applies only to a non-null value when a format is given and the type
+								// passes the numeric but not the integral check; with "0.00" a double 3.14159
 								// is written as the string 3.14 in the current culture.
-								if (!string.IsNullOrEmpty(decimalFormat) && column.DataType.IsNumericType() && !column.DataType.IsIntegralNumericType())
+								if (!string.IsNullOrEmpty(decimalFormat) && value != DBNull.Value && column.DataType.IsNumericType() && !column.DataType.IsIntegralNumericType())
 								{
 									value = Convert.ToDecimal(value).ToString(decimalFormat);
 								}

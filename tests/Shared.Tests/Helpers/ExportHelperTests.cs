@@ -50,5 +50,16 @@ namespace Shared.Tests.Helpers
 
             Assert.EndsWith(",2024-03-09,7,2.250,2.500\r\n", File.ReadAllText(_path));
         }
+
+        [Fact]
+        public void DecimalFormatLeavesANullNumberEmpty()
+        {
+            var table = Table();
+            table.Rows.Add("b", DBNull.Value, DBNull.Value, DBNull.Value);
+
+            ExportHelper.DataTableToCsv(_path, table, "0.000");
+
+            Assert.EndsWith("\r\nb,,,\r\n", File.ReadAllText(_path));
+        }
     }
 }
