@@ -202,7 +202,7 @@ namespace Shared.Sql.Connection
             {
                 if (timeout.HasValue)
                 {
-                    command.CommandTimeout = (int)timeout.Value.TotalSeconds;
+                    command.CommandTimeout = (int)Math.Ceiling(timeout.Value.TotalSeconds);
                 }
 
                 if (parameters != null)

@@ -2,7 +2,9 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using Shared.Extensions;
 using Shared.Sql.Connection;
 using Xunit;
@@ -121,6 +123,15 @@ namespace Shared.Tests.Sql
             Assert.True(connection.Boolean($"select flag from {table} where id = ?", P(2)));
             Assert.False(connection.Boolean($"select flag from {table} where id = 3", TimeSpan.FromSeconds(5)));
             Assert.Equal(new[] { 1, 2, 3, 4 }, connection.IntList($"select id from {table} order by id"));
+        }
+
+        [OdbcFact]
+        public void ATimeoutUnderOneSecondStillEndsTheCommand()
+        {
+            var clock = Stopwatch.StartNew();
+
+            Assert.Throws<Exception>(() => connection.ExecuteSqlCommand("select pg_sleep(4)", CancellationToken.None, TimeSpan.FromMilliseconds(300)));
+            Assert.InRange(clock.Elapsed, TimeSpan.Zero, TimeSpan.FromSeconds(3));
         }
 
         [OdbcFact]
