@@ -855,6 +855,11 @@ namespace Shared.Extensions
                 {
                     throw new Exception("SqlExtensions.Run(): " + sql, x);
                 }
+                finally
+                {
+                    // Script passes the same parameters to the command of its next batch.
+                    command.Parameters.Clear();
+                }
             }
         }
 
