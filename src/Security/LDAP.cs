@@ -27,6 +27,13 @@ namespace Shared.Security
         public bool Authenticate(string username,
                                  string password)
         {
+            // Without both a username and a password the bind would run anonymously or as the
+            // process account, and succeed.
+            if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
+            {
+                return false;
+            }
+
             try
             {
                 using (var directoryEntry = new DirectoryEntry(ConnectionString, username, password))
