@@ -63,7 +63,9 @@ namespace Shared.Security
             {
                 if (_users == null)
                 {
-                    _users = new List<User>();
+                    // The list is kept only once the search has been read whole, so a failed
+                    // call is tried again next time.
+                    var users = new List<User>();
                     using (var searchResultCollection = Search())
                     {
                         if (searchResultCollection == null)
@@ -107,9 +109,10 @@ namespace Shared.Security
                             {
                                 newUser.Email = searchEntry.Properties["mail"][0].ToString();
                             }
-                            _users.Add(newUser);
+                            users.Add(newUser);
                         }
                     }
+                    _users = users;
                 }
 
                 return _users;
