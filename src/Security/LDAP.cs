@@ -144,7 +144,8 @@ namespace Shared.Security
                         if (Group[0] != '(')
                         {
                             searcher.Filter = $"(&(cn={@Group})(objectClass=group))";
-                            var group = searcher.FindOne().GetDirectoryEntry();
+                            var group = (searcher.FindOne() ?? throw new Exception($"LDAP group '{Group}' was not found."))
+                                .GetDirectoryEntry();
                             searcher.Filter = "(&(objectClass=user)(objectCategory=person)(memberOf=" +
                                               group.Properties["distinguishedName"].Value + "))";
                         }
