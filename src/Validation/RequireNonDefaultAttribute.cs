@@ -30,8 +30,11 @@ namespace Shared.Validation
             object defaultInstance;
             if (!s_defaultInstancesCache.TryGetValue(type.FullName, out defaultInstance))
             {
-                // For nullable value types, the actual type is the underlying base value type.
-                defaultInstance = Activator.CreateInstance(Nullable.GetUnderlyingType(type) ?? type);
+                // For nullable value types, the actual type is the underlying base value type. A
+                // reference type without a parameterless constructor has no default instance.
+                defaultInstance = type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null
+                    ? Activator.CreateInstance(Nullable.GetUnderlyingType(type) ?? type)
+                    : null;
                 s_defaultInstancesCache[type.FullName] = defaultInstance;
             }
 

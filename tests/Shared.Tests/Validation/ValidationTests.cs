@@ -71,6 +71,7 @@ namespace Shared.Tests.Validation
         {
             Assert.Equal("Amount : SET", Texts(new Payment { Amount = 0 }));
             Assert.True(new RequireNonDefaultAttribute().IsValid(null));
+            Assert.True(new RequireNonDefaultAttribute().IsValid("text"));
         }
 
         [Theory]
