@@ -23,7 +23,7 @@ namespace Shared.Validation
         {
             if (value == null)
             {
-                return true;
+                return false;
             }
 
             var type = value.GetType();

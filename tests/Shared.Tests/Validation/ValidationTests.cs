@@ -67,10 +67,10 @@ namespace Shared.Tests.Validation
         }
 
         [Fact]
-        public void RequireNonDefaultRejectsDefaultAndLeavesNullToRequired()
+        public void RequireNonDefaultRejectsDefaultAndNull()
         {
             Assert.Equal("Amount : SET", Texts(new Payment { Amount = 0 }));
-            Assert.True(new RequireNonDefaultAttribute().IsValid(null));
+            Assert.False(new RequireNonDefaultAttribute().IsValid(null));
             Assert.True(new RequireNonDefaultAttribute().IsValid("text"));
         }
 
