@@ -26,9 +26,9 @@ namespace Shared.Logger
 			set
 			{
 				Directory.CreateDirectory(value);
-				// Open loggers are disposed and dropped first, so later GetLogger calls open new
-				// files in the new directory.
-				ClearLoggers();
+				// Open loggers are dropped, not disposed, so one already handed out keeps writing to
+				// its file, and later GetLogger calls open new files in the new directory.
+				Loggers.Clear();
 				outputDirectory = value;
 			}
 		}

@@ -60,14 +60,15 @@ namespace Shared.Tests.Logger
         }
 
         [Fact]
-        public void NewOutputDirectoryIsCreatedAndOpenLoggersAreDropped()
+        public void NewOutputDirectoryIsCreatedAndOpenLoggersAreDroppedButStillWrite()
         {
             OutputDirectory = _dir + "/one";
-            var first = GetLogger("app");
+            var first = (FileLogger)GetLogger("app");
             OutputDirectory = _dir + "/two";
             var second = (FileLogger)GetLogger("app");
 
-            Assert.Throws<ObjectDisposedException>(() => first.Info("closed"));
+            first.Info("still open");
+            Assert.Matches($"^INFO{Time}still open\n$", File.ReadAllText(first.LogFilePath));
             Assert.StartsWith(_dir + "/two/app-", second.LogFilePath);
         }
 
