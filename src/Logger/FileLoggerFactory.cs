@@ -28,18 +28,24 @@ namespace Shared.Logger
 				Directory.CreateDirectory(value);
 				// Open loggers are dropped, not disposed, so one already handed out keeps writing to
 				// its file, and later GetLogger calls open new files in the new directory.
-				Loggers.Clear();
-				outputDirectory = value;
+				lock (Loggers)
+				{
+					Loggers.Clear();
+					outputDirectory = value;
+				}
 			}
 		}
 
 		public static void ClearLoggers()
 		{
-			foreach (var logger in Loggers.Values.ToList())
+			lock (Loggers)
 			{
-				logger.Dispose();
+				foreach (var logger in Loggers.Values.ToList())
+				{
+					logger.Dispose();
+				}
+				Loggers.Clear();
 			}
-			Loggers.Clear();
 		}
 
 		public static ILogger GetLogger(string loggerName)
@@ -51,13 +57,17 @@ namespace Shared.Logger
 				return new NullLogger();
 			}
 
-			if (!Loggers.ContainsKey(loggerName))
+			// One caller at a time, so two asking for the same new name do not both open its file.
+			lock (Loggers)
 			{
-				var directoryPath = string.IsNullOrWhiteSpace(OutputDirectory) ? "" : OutputDirectory.AsPathWithTrailingSlash();
-				Loggers.Add(loggerName, new FileLogger(directoryPath + $"{loggerName}-{now.ToString("yyyyMMdd-HHmmss")}.log"));
-			}
+				if (!Loggers.ContainsKey(loggerName))
+				{
+					var directoryPath = string.IsNullOrWhiteSpace(OutputDirectory) ? "" : OutputDirectory.AsPathWithTrailingSlash();
+					Loggers.Add(loggerName, new FileLogger(directoryPath + $"{loggerName}-{now.ToString("yyyyMMdd-HHmmss")}.log"));
+				}
 
-			return Loggers[loggerName];
+				return Loggers[loggerName];
+			}
 		}
 	}
 }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Shared.Logger;
 using Shared.Logging.Logger;
 using Xunit;
@@ -70,6 +73,22 @@ namespace Shared.Tests.Logger
             first.Info("still open");
             Assert.Matches($"^INFO{Time}still open\n$", File.ReadAllText(first.LogFilePath));
             Assert.StartsWith(_dir + "/two/app-", second.LogFilePath);
+        }
+
+        [Fact]
+        public void ThreadsAskingForTheSameNewNameAtOnceShareOneLogger()
+        {
+            OutputDirectory = _dir;
+            for (var round = 0; round < 50; round++)
+            {
+                var name = "race" + round;
+                using var start = new Barrier(8);
+                var loggers = Enumerable.Range(0, 8)
+                    .Select(_ => Task.Factory.StartNew(() => { start.SignalAndWait(); return GetLogger(name); }, TaskCreationOptions.LongRunning))
+                    .ToArray();
+
+                Assert.Single(Task.WhenAll(loggers).Result.Distinct());
+            }
         }
 
         [Fact]
