@@ -16,12 +16,12 @@ namespace Shared.Extensions
             {
                 var type = row[1].ToString();
 
-                if (type.ToLower() == "varchar" || type.ToLower() == "nvarchar")
+                if (type.ToLower() is "varchar" or "nvarchar" or "char" or "nchar" or "varbinary" or "binary")
                 {
                     var maxLength = row[2].ToString();
                     type = $"{type}{(maxLength == "-1" ? "(max)" : $"({maxLength})")}";
                 }
-                else if (type.ToLower() == "numeric")
+                else if (type.ToLower() is "numeric" or "decimal")
                 {
                     type += $"({row[3]},{row[4]})";
                 }

@@ -27,6 +27,29 @@ namespace Shared.Tests.Extensions
             protected override object Invoke(MethodInfo targetMethod, object[] args) => null;
         }
 
+        public class ColumnsConnection : DispatchProxy
+        {
+            public DataTable Columns;
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args) => Columns;
+        }
+
+        [Fact]
+        public void ColumnTypesKeepTheirLengthOrPrecisionAndScale()
+        {
+            var columns = new DataTable();
+            foreach (var name in new[] { "COLUMN_NAME", "DATA_TYPE", "CHARACTER_MAXIMUM_LENGTH", "NUMERIC_PRECISION", "NUMERIC_SCALE", "IS_NULLABLE" })
+                columns.Columns.Add(name, typeof(object));
+            columns.Rows.Add("price", "decimal", DBNull.Value, 18, 4, "NO");
+            columns.Rows.Add("code", "char", 3, DBNull.Value, DBNull.Value, "YES");
+            columns.Rows.Add("data", "varbinary", -1, DBNull.Value, DBNull.Value, "YES");
+            var connection = DispatchProxy.Create<IWrappedSqlConnection, ColumnsConnection>();
+            ((ColumnsConnection)(object)connection).Columns = columns;
+
+            Assert.Equal(new[] { ("price", "decimal(18,4)", false), ("code", "char(3)", true), ("data", "varbinary(max)", true) },
+                connection.GetColumnNamesWithType("T", "dbo"));
+        }
+
         [Fact]
         public void QuotesIdentifiersAndDoublesSingleQuotes()
         {
