@@ -225,6 +225,10 @@ namespace Shared.Sql
                     break;
 
                 case "decimal":
+                case "numeric":
+                    Type = ColumnType.Decimal;
+                    break;
+
                 case "float":
                     Type = ColumnType.Number;
                     break;

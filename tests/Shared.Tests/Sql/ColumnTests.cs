@@ -45,7 +45,7 @@ namespace Shared.Tests.Sql
         [InlineData("datetime2", ColumnType.DateTime, 0, "datetime")]
         [InlineData("time", ColumnType.Time, 0, "time")]
         [InlineData("bit", ColumnType.Boolean, 0, "bit")]
-        [InlineData("decimal", ColumnType.Number, 0, "float")]
+        [InlineData("decimal", ColumnType.Decimal, 0, "decimal(18,6)")]
         [InlineData("varchar", ColumnType.Text, 0, "nvarchar(max)")]
         public void SqlTypesMapToColumnTypes(string sqlType, ColumnType type, int length, string backToSql)
         {
