@@ -179,11 +179,12 @@ namespace Shared.Extensions
         }
 
         /// <summary>
-        /// Converts a TimeSpan to HH:mm:ss format string
+        /// Converts a TimeSpan to HH:mm:ss format string; the hours include whole days, so 25 hours
+        /// gives 25:00:00.
         /// </summary>
         /// <param name="timeSpan"></param>
         /// <returns></returns>
-        public static string ToHHMMSS(this TimeSpan timeSpan) => timeSpan.ToString(@"hh\:mm\:ss");
+        public static string ToHHMMSS(this TimeSpan timeSpan) => $@"{(int)timeSpan.Duration().TotalHours:00}:{timeSpan:mm\:ss}";
 
         /// <summary>
         /// Converts a DateTime to an ISO 8601 formatted string (without the time zone).  

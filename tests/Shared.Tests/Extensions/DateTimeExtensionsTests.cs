@@ -8,6 +8,12 @@ namespace Shared.Tests.Extensions
     public class DateTimeExtensionsTests
     {
         [Fact]
+        public void HHMMSSCountsWholeDaysAsHours()
+        {
+            Assert.Equal("25:04:05", new TimeSpan(1, 1, 4, 5).ToHHMMSS());
+        }
+
+        [Fact]
         public void AGivenCultureFormatsTheValueWhateverTheThreadsCulture()
         {
             var culture = CultureInfo.CurrentCulture;
