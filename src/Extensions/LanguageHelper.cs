@@ -62,7 +62,7 @@ namespace Shared.Extensions
 
             // try to get the neutral locale
             var lang = GetNeutralCulture(name);
-            foreach (var c in SupportedCultureCodes.Where(c => c.StartsWith(lang)))
+            foreach (var c in SupportedCultureCodes.Where(c => c.StartsWith(lang, System.StringComparison.InvariantCultureIgnoreCase)))
             {
                 return CacheCulture(name, c); // we found our locale.
             }
