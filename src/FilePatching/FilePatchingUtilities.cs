@@ -48,8 +48,11 @@ namespace Shared.FilePatching
     {
       using (var process = Process.Start(GnuPatch))
       {
+        // Standard error is read while standard output is, so a tool that fills the error pipe
+        // cannot stall both sides.
+        var errorsRead = process.StandardError.ReadToEndAsync();
         string output = process.StandardOutput.ReadToEnd();
-        string errors = process.StandardError.ReadToEnd();
+        string errors = errorsRead.Result;
 
         process.WaitForExit();
         LastRunResult = new RunResult()
