@@ -98,17 +98,17 @@ namespace Shared.Extensions
             // the other (b when the counts tie), then compared against the other.
             if (a is ICollection<TItem> collA && b is ICollection<TItem> collB)
             {
-                var (superset, subset) = collA.Count >= collB.Count ? (b, a) : (a, b);
-                return new HashSet<TItem>(superset).SetEquals(subset);
+                var (smaller, larger) = collA.Count >= collB.Count ? (b, a) : (a, b);
+                return new HashSet<TItem>(smaller).SetEquals(larger);
             }
 
 
-            (IEnumerable<TItem> bigger, IEnumerable<TItem> smaller) = IterateTillComparable(a, b);
+            (IEnumerable<TItem> shorter, IEnumerable<TItem> longer) = IterateTillComparable(a, b);
 
             // For plain sequences, the first part of the pair is whichever sequence ended first.
             // The set is again built from the shorter side, and the longer one is streamed into
             // SetEquals.
-            return new HashSet<TItem>(bigger).SetEquals(smaller);
+            return new HashSet<TItem>(shorter).SetEquals(longer);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Shared.Extensions
                 action(item, idx++);
         }
 
-        private static (IEnumerable<T> bigger, IEnumerable<T> smaller) IterateTillComparable<T>(IEnumerable<T> a, IEnumerable<T> b)
+        private static (IEnumerable<T> shorter, IEnumerable<T> longer) IterateTillComparable<T>(IEnumerable<T> a, IEnumerable<T> b)
         {
             // The local iterators below share these enumerators, so the returned sequences
             // continue from where this walk stopped, and each can be enumerated only once.
