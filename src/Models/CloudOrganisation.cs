@@ -59,7 +59,7 @@ namespace Shared.Models
 		/// Because the constructor requires a subdomain, this unwrap never throws on a built
 		/// instance.
 		/// </summary>
-		public Subdomain Subdomain_ => Subdomain.GetValueOrThrow((string)null);
+		public Subdomain Subdomain_ => Subdomain.GetValueOrThrow();
 
 		public string SyncConnectionString { get; }
 

@@ -11,7 +11,7 @@ namespace Shared.Time
             {
                 return Maybe<TimeSpan>.None;
             }
-            return end.GetValueOrThrow((string)null) - start.GetValueOrThrow((string)null);
+            return end.GetValueOrThrow() - start.GetValueOrThrow();
         }
     }
 }
