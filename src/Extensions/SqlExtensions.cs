@@ -23,7 +23,7 @@ namespace Shared.Extensions
 {
     public static class SqlExtensions
     {
-        private static string JoinColumns<T>(IEnumerable<string> x) => string.Join(", ", x);
+        private static string JoinColumns(IEnumerable<string> columns) => string.Join(", ", columns);
 
         #region Throwaway
 
@@ -898,11 +898,11 @@ namespace Shared.Extensions
                 .Select(propInfo => propInfo.Name)
                 .ToList();
 
-            string nullColumns = JoinColumns<T>(minusColumns.Select(col => "NULL AS " + QuoteIdentifier(col)));
-            string selectedColumns = JoinColumns<T>(columns.Select(QuoteIdentifier));
-            string renamedColumns = JoinColumns<T>(renameColumns.Select(col => QuoteIdentifier(col.Key) + " AS " + QuoteIdentifier(col.Value)));
+            string nullColumns = JoinColumns(minusColumns.Select(col => "NULL AS " + QuoteIdentifier(col)));
+            string selectedColumns = JoinColumns(columns.Select(QuoteIdentifier));
+            string renamedColumns = JoinColumns(renameColumns.Select(col => QuoteIdentifier(col.Key) + " AS " + QuoteIdentifier(col.Value)));
 
-            return JoinColumns<T>(new List<string> { nullColumns, selectedColumns, renamedColumns }.Where(col => !string.IsNullOrEmpty(col)));
+            return JoinColumns(new List<string> { nullColumns, selectedColumns, renamedColumns }.Where(col => !string.IsNullOrEmpty(col)));
         }
 
         /// <summary>
