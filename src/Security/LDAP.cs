@@ -143,7 +143,7 @@ namespace Shared.Security
                     {
                         if (Group[0] != '(')
                         {
-                            searcher.Filter = $"(&(cn={@Group})(objectClass=group))";
+                            searcher.Filter = $"(&(cn={Group})(objectClass=group))";
                             var group = (searcher.FindOne() ?? throw new Exception($"LDAP group '{Group}' was not found."))
                                 .GetDirectoryEntry();
                             searcher.Filter = "(&(objectClass=user)(objectCategory=person)(memberOf=" +

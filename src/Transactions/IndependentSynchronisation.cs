@@ -39,7 +39,7 @@ namespace Shared.Transactions
 
         protected override void InvokeGetAppLock(SqlParameter resourceName, SqlParameter returnCode, SqlParameter timeout)
         {
-            _dbConnection.ExecuteSqlCommand(Synchronisation.GET_APP_LOCK_SQL, resourceName, returnCode, timeout);
+            _dbConnection.ExecuteSqlCommand(GET_APP_LOCK_SQL, resourceName, returnCode, timeout);
         }
     }
 }

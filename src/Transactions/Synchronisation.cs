@@ -17,7 +17,7 @@ namespace Shared.Transactions
         {
             if (resourceName.Length > MAX_RESOURCE_NAME_LENGTH)
             {
-                throw new ArgumentException($"{nameof(resourceName)} cannot exceed {Synchronisation.MAX_RESOURCE_NAME_LENGTH} characters.");
+                throw new ArgumentException($"{nameof(resourceName)} cannot exceed {MAX_RESOURCE_NAME_LENGTH} characters.");
             }
 
             ResourceName = resourceName;
@@ -48,14 +48,14 @@ namespace Shared.Transactions
             var timeout = new SqlParameter
             {
                 ParameterName = "@Timeout",
-                Value = Synchronisation.MILLISECONDS_IN_FIFTEEN_SECONDS,
+                Value = MILLISECONDS_IN_FIFTEEN_SECONDS,
             };
 
             InvokeGetAppLock(resourceName, returnCode, timeout);
 
             if ((int)returnCode.Value < 0)
             {
-                throw new DBConcurrencyException(($"Could not obtain an app lock for resource {ResourceName}. Error code: {returnCode.Value}"));
+                throw new DBConcurrencyException($"Could not obtain an app lock for resource {ResourceName}. Error code: {returnCode.Value}");
             }
         }
 

@@ -15,7 +15,7 @@ namespace Shared.Validation
 
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
         {
-            if (((string)(validationContext.ObjectType.GetProperty(StringPropertyName).GetValue(validationContext.ObjectInstance)))?.Contains(TestValue) == true)
+            if (((string)validationContext.ObjectType.GetProperty(StringPropertyName).GetValue(validationContext.ObjectInstance))?.Contains(TestValue) == true)
             {
                 return base.IsValid(value, validationContext);
             }
