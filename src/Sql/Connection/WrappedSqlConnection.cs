@@ -53,7 +53,7 @@ order by idxs.index_id";
             foreach (DataRow dataRow in queryResults.AsEnumerable())
             {
                 var indexName = dataRow.Field<string>("index_name");
-                var isIndexTypeEnumAsByte = dataRow.Field<byte>("type");
+                var indexTypeAsByte = dataRow.Field<byte>("type");
                 var isUnique = dataRow.Field<bool>("is_unique");
                 var dataCompressionAsByte = dataRow.Field<byte>("data_compression");
 
@@ -66,8 +66,8 @@ order by idxs.index_id";
                         ObjectName = tableName,
                         Exists = true,
                         IsUnique = isUnique,
-                        Type = (IndexType) Enum.ToObject(typeof(IndexType), isIndexTypeEnumAsByte),
-                        DataCompressionType = (DataCompressionType) Enum.ToObject(typeof(DataCompressionType), dataCompressionAsByte)
+                        Type = (IndexType)indexTypeAsByte,
+                        DataCompressionType = (DataCompressionType)dataCompressionAsByte
                     };
                     indexes.Add(indexInformation);
                 }
