@@ -998,8 +998,8 @@ namespace Shared.Extensions
 
             try
             {
-                var x = sqlConnection.ExecuteScalar(sql, timeout, token, transaction, sqlParameters);
-                result = x == null || x == DBNull.Value ? null : x.ToString();
+                var value = sqlConnection.ExecuteScalar(sql, timeout, token, transaction, sqlParameters);
+                result = value == null || value == DBNull.Value ? null : value.ToString();
                 return true;
             }
             catch (Exception)
