@@ -168,9 +168,7 @@ namespace Shared.Extensions
 
         public static long GetTime(this DateTime date)
         {
-            DateTime baseTime = new DateTime(1970, 1, 1);
-            TimeSpan timeSpan = date - baseTime;
-            return (long)timeSpan.TotalMilliseconds;
+            return (long)(date - DateTime.UnixEpoch).TotalMilliseconds;
         }
 
         public static bool HasNonInheritedProperty(this Type type, string propertyName, StringComparison stringComparison)

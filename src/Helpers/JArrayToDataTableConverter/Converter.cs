@@ -45,7 +45,7 @@ namespace Shared.Helpers.JArrayToDataTableConverter
       var type = JTokenTypeToClrType.GetClrType(jValue);
       var value = jValue.Value;
 
-      if (type == ClrTypes.DateTime && value as DateTime? == new DateTime(1, 1, 1))
+      if (type == ClrTypes.DateTime && value as DateTime? == DateTime.MinValue)
       {
         // Date of 1/1/1 is returned for empty upload data
         value = null;
