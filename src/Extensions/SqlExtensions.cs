@@ -189,7 +189,7 @@ namespace Shared.Extensions
         #region Sql
 
         /// <summary>
-        ///     Evaluate the connection type to a QueryableDBConnection and issue the query.
+        ///     Wrap the connection in its IWrappedDBConnection and issue the query.
         /// </summary>
         /// <param name="sqlConnection">The connection.</param>
         /// <param name="sql">The sql.</param>
@@ -197,7 +197,7 @@ namespace Shared.Extensions
         public static bool Boolean(this SqlConnection sqlConnection, string sql, params SqlParameter[] sqlParameters) => sqlConnection.Boolean(sql, null, sqlParameters);
 
         /// <summary>
-        ///     Evaluate the connection type to a QueryableDBConnection and issue the query.
+        ///     Wrap the connection in its IWrappedDBConnection and issue the query.
         /// </summary>
         /// <param name="sqlConnection">The connection.</param>
         /// <param name="timeout">The query timeout in seconds.</param>
@@ -515,7 +515,7 @@ namespace Shared.Extensions
         }
 
         /// <summary>
-        ///     Evaluate the connection type to a QueryableDBConnection and issue the query.
+        ///     Wrap the connection in its IWrappedDBConnection and issue the query.
         /// </summary>
         /// <param name="sqlConnection">The connection.</param>
         /// <param name="sql">The sql.</param>
@@ -713,7 +713,7 @@ namespace Shared.Extensions
         public static string RemoveSingleQuotesFromTableName(string tableName) => tableName.Replace("'", "");
 
         /// <summary>
-        ///     Evaluate the connection type to a QueryableDBConnection and issue the query.
+        ///     Wrap the connection in its IWrappedDBConnection and issue the query.
         /// </summary>
         /// <param name="connection">The connection.</param>
         /// <param name="sql">The sql.</param>
